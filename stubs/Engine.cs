@@ -40,18 +40,18 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: Awake, Start, one fixed step while time runs, the player's input, Update, the
+        /// One frame: Awake, Start, the player's input, one fixed step while time runs, Update, the
         /// destroys that are due and a pending scene switch.
         /// </summary>
         public static void Frame(Action input = null)
         {
             WakeAndStart();
+            input?.Invoke();
             if (Time.timeScale > 0)
             {
                 steps++;
                 Call("FixedUpdate", b => b.started);
             }
-            input?.Invoke();
             Call("Update", b => b.started);
             foreach (var d in destroys.Where(d => d.due <= steps).ToList())
             {
