@@ -18,8 +18,8 @@ public class BtnGood : MonoBehaviour
     }
 
     public void btnGet(){
-        // Hand 0 fills first. A large item writes the same index into both slots.
-        if(MainGame.hand_has_good[0]==-1){
+        // Hand 0 fills first. A large item needs both hands free and writes the same index into both slots.
+        if(MainGame.hand_has_good[0]==-1 && (good_index<100 || MainGame.hand_has_good[1]==-1)){
             if(good_index<100){
                 MainGame.hand_has_good[0] = good_index;
                 // Records the room, because the item can be put back only there.

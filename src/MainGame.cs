@@ -126,7 +126,7 @@ public class MainGame : MonoBehaviour
     public void dropEnter(){
         if(hand_has_good[0]>=0 || hand_has_good[1]>=0){
             // A large item is recorded once even though it fills both hands.
-            if(hand_has_good[0]>100){
+            if(hand_has_good[0]>=100){
                 good_list.Add(hand_has_good[0]);
                 hand_has_good[0] = -1;
                 hand_has_good[1] = -1;

@@ -9,13 +9,16 @@ using Xunit;
 public class RuleTests : Play
 {
     [Fact]
-    public void A_large_good_needs_hand_0_fills_both_hands_goes_back_whole_and_is_listed_once()
+    public void A_large_good_needs_both_hands_free_fills_both_hands_goes_back_whole_and_is_listed_once()
     {
         Engine.Load("MainGame");
         Click("btn_right", "btn_right", "btn_right", "btn_right", "good_5", "good_125");
         Assert.True(Enabled("good_125"));
         Assert.Equal("btn_hand", Sprite("hand_1"));
-        Click("hand_0", "good_125");
+        Click("good_11", "hand_0", "good_125");
+        Assert.Equal(("btn_hand", "ui/ui_g_11"), (Sprite("hand_0"), Sprite("hand_1")));
+        Assert.True(Enabled("good_125"));
+        Click("hand_1", "good_125");
         Assert.Equal(("ui/ui_g_25", "ui/ui_g_25"), (Sprite("hand_0"), Sprite("hand_1")));
         Assert.False(Enabled("good_125"));
         Click("hand_1");
