@@ -171,9 +171,9 @@ public class MainGame : MonoBehaviour
     }
 
     public void addWarning(){
-        GameObject go_image_0 = (GameObject)Instantiate(Resources.Load("Pre/txt_warn"), new Vector3(80.0f,125.0f,0.0f), Quaternion.Euler(0, 0, 0));
-        go_image_0.transform.SetParent(ui_warn.transform,false);
-        go_image_0.GetComponent<WarnTxt>().initTxt("The resource is not enough,then to collect!");
+        GameObject go_warn = (GameObject)Instantiate(Resources.Load("Pre/txt_warn"), new Vector3(80.0f,125.0f,0.0f), Quaternion.Euler(0, 0, 0));
+        go_warn.transform.SetParent(ui_warn.transform,false);
+        go_warn.GetComponent<WarnTxt>().initTxt("The resource is not enough,then to collect!");
     }
 
     void FixedUpdate()
@@ -246,7 +246,7 @@ public class MainGame : MonoBehaviour
                 hand_has_good[0] = -1;
             }else{
                 // A large item clears both hands at once.
-                deakDrop2(hand_has_good[0]);
+                dealDrop2(hand_has_good[0]);
             }
         }
 
@@ -263,14 +263,14 @@ public class MainGame : MonoBehaviour
                 }
                 hand_has_good[1] = -1;
             }else{
-                deakDrop2(hand_has_good[1]);
+                dealDrop2(hand_has_good[1]);
             }
         }
 
         refrushHand();
     }
 
-    public void deakDrop2(int index){
+    public void dealDrop2(int index){
         RectTransform[] list = game_layer[game_index].GetComponentsInChildren<RectTransform>();
         foreach(var r in list){
             if(r.tag=="good"){

@@ -21,8 +21,8 @@ public class Refuge : MonoBehaviour
 	public GameObject ui_end;
 	public GameObject ui_start;
 	public Image img_hand;
-	//weak_index 0 ~ 11
-	public int weak_index = 0;
+	//week_index 0 ~ 11
+	public int week_index = 0;
 	//그 주에 있었던 것
 	private int water_num;
 	private int food_num;
@@ -130,13 +130,13 @@ public class Refuge : MonoBehaviour
 
 		refrushUI();
 
-		weak_index = 0;
+		week_index = 0;
 		ui_note.SetActive(false);
 		ui_ts.SetActive(false);
 		ui_end.SetActive(false);
 		img_hand.gameObject.SetActive(false);
 		ui_exit.SetActive(false);
-		ui_start.transform.Find("txt_info").GetComponent<Text>().text = "Week " + (weak_index + 1);
+		ui_start.transform.Find("txt_info").GetComponent<Text>().text = "Week " + (week_index + 1);
 		ui_start.SetActive(true);
 		counter_start = 0;
 
@@ -231,8 +231,8 @@ public class Refuge : MonoBehaviour
 	public void btnNote()
 	{
 		as_note.Play();
-		ui_note.transform.Find("txt0").GetComponent<Text>().text = "Week " + (weak_index + 1);
-		ui_note.transform.Find("txt_info").GetComponent<Text>().text = str_info_en[weak_index];
+		ui_note.transform.Find("txt0").GetComponent<Text>().text = "Week " + (week_index + 1);
+		ui_note.transform.Find("txt_info").GetComponent<Text>().text = str_info_en[week_index];
 		ui_note.SetActive(true);
 		is_dead = false;
 		ts_index = 0;
@@ -247,7 +247,7 @@ public class Refuge : MonoBehaviour
 		{
 			// Each row of need_data lists up to three class codes for that week. A -1 means the
 			// slot is unused.
-			int index = need_data[weak_index, i];
+			int index = need_data[week_index, i];
 			Debug.Log("need_index = " + index);
 			if (index >= 0)
 			{
@@ -283,7 +283,7 @@ public class Refuge : MonoBehaviour
 			// A ts_index of 10 means the "ok" panel is showing. btnTS_ok either ends the game
 			// after week 12 or continues the checks starting with water.
 			ts_index = 10;
-			makeTS(str_ok_en[weak_index], 0);
+			makeTS(str_ok_en[week_index], 0);
 		}
 		else
 		{
@@ -402,8 +402,8 @@ public class Refuge : MonoBehaviour
 			// This is reached only when every stage has passed. It advances to the next week and
 			// shows the week banner again, which FixedUpdate hides after about one second.
 			ts_index = 100;
-			weak_index++;
-			ui_start.transform.Find("txt_info").GetComponent<Text>().text = "Week " + (weak_index + 1);
+			week_index++;
+			ui_start.transform.Find("txt_info").GetComponent<Text>().text = "Week " + (week_index + 1);
 			ui_start.SetActive(true);
 			counter_start = 0;
 		}
@@ -456,9 +456,9 @@ public class Refuge : MonoBehaviour
 		}
 		else if (ts_index == 10)
 		{
-			// weak_index runs from 0 to 10 through dealGood_axe. Returning to the start scene at
+			// week_index runs from 0 to 10 through dealGood_axe. Returning to the start scene at
 			// 11 is the win, and it happens before the final week's checks run.
-			if (weak_index == 11)
+			if (week_index == 11)
 			{
 				btnEnd_main();
 			}
