@@ -222,7 +222,7 @@ public class MainGame : MonoBehaviour
             ui_end.SetActive(true);
         }
 
-        txt_time.text = string.Empty+game_time;
+        txt_time.text = game_time.ToString();
     }
     void Update()
     {

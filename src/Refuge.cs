@@ -23,13 +23,13 @@ public class Refuge : MonoBehaviour
 	public Image img_hand;
 	//week_index 0 ~ 11
 	public int week_index = 0;
-	//그 주에 있었던 것
+	// Supplies on hand this week, by class
 	private int water_num;
 	private int food_num;
 	private int happy_num;
 	private int drug_num;
 	private int axe_num;
-	//죽었는지
+	// Whether this week's chain ends in death
 	private bool is_dead = false;
 	private int ts_index;
 
@@ -87,7 +87,6 @@ public class Refuge : MonoBehaviour
 							"This is a fatal problem.",
 							"Although we still have food and water, we still die here."};
 
-	// 데이터1
 	public static int[,] need_data = {{0,-1,-1},
 										{1,-1,-1},
 										{0,-1,-1},
@@ -100,17 +99,14 @@ public class Refuge : MonoBehaviour
 										{1,-1,-1},
 										{0,-1,-1},
 										{1,-1,-1}};
-	// 데이터2
 	public static int[] good_data = {5,5,2,5,5,5,2,5,2,2,5,5,
 										1,0,1,1,0,5,1,5,1,1,0,0,
 										5,3,5,5,5,5,5,0,5,5,4,5,
 										5,2,2,5,5,5,5,5,5,5,5,5,
 										1,0,0,5,5};
 
-	// 음악
 	public AudioSource as_note;
 
-	//思考
 	public GameObject ui_exit;
 
 	private void Awake()
@@ -145,8 +141,8 @@ public class Refuge : MonoBehaviour
 
 	/// <summary>
 	/// Recounts every supply class from MainGame.good_list, taking each id modulo 100 as the index
-	/// into good_data. An id such as 137 therefore counts as good 37, which is class 0, water. Ids
-	/// whose remainder is past the end of good_data throw.
+	/// into good_data. An id such as 137 therefore counts as good 37, which is class 2,
+	/// entertainment. Ids whose remainder is past the end of good_data throw.
 	/// </summary>
 	public void dealGood()
 	{
@@ -198,7 +194,6 @@ public class Refuge : MonoBehaviour
 				good_id == 22 || good_id == 25 || good_id == 31 || good_id == 47 ||
 				good_id == 48 || good_id == 49 || good_id == 50)
 			{
-				//등장 장소 ui
 				GameObject good_ui = (GameObject)Instantiate(Resources.Load("Pre/ui_good"),
 									new Vector3((-490 + 90 * (good_ui_index % 12)), (270 - 80 * (good_ui_index / 12)), 0), Quaternion.Euler(0, 0, 0));
 				good_ui.transform.SetParent(ui_layer.transform, false);
